@@ -542,7 +542,7 @@ public class ChapterManagerScript : MonoBehaviour
 					activeComic = Random.Range (0, chapterComics [i].comics.Length - 1);
 				}
 
-				if (activeComic == 0 && GameData.gotFreeStuffFromDorlaTro) 
+				if (activeComic == 0 && GameData.gotFreeStuffFromMrDeveloper) 
 				{
 					activeComic = 3;
 				}
@@ -842,10 +842,10 @@ public class ChapterManagerScript : MonoBehaviour
 			{
 				return;
 			}
-			if (!GameData.gotFreeStuffFromDorlaTro) 
+			if (!GameData.gotFreeStuffFromMrDeveloper) 
 			{
 				GameData.hintsAvailable += 3;
-				GameData.gotFreeStuffFromDorlaTro = true;
+				GameData.gotFreeStuffFromMrDeveloper = true;
 				chapterComics [12].comics [0].SetActive (false);
 				chapterComics [12].comics [3].SetActive (true);
 			}
@@ -1078,7 +1078,7 @@ public class ChapterManagerScript : MonoBehaviour
 		System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter ();
         // OpenOrCreate does not truncate, so if the new data is shorter than the old file,
         // leftover bytes stay at the end.
-        System.IO.FileStream file = System.IO.File.Open(System.IO.Path.Combine(Application.persistentDataPath, "TylerData.dat"), System.IO.FileMode.OpenOrCreate);
+        System.IO.FileStream file = System.IO.File.Open(System.IO.Path.Combine(Application.persistentDataPath, "IxroliaData.dat"), System.IO.FileMode.OpenOrCreate);
         bf.Serialize(file, GameData.GetGameData(false));
         file.Close();
 	}

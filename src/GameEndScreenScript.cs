@@ -274,7 +274,7 @@ public class GameEndScreenScript : MonoBehaviour
 	/// less than its length, and chapter 0 always gives 0. For example, chapter 3, level 2, with
 	/// chapters 1 and 2 of length 11, gives 10+10+2=22.
 	/// </summary>
-	int LevelCount (int chapterNumber, int levelNumber)
+	public int LevelCount (int chapterNumber, int levelNumber)
 	{
 		int levelCount = 0;
 

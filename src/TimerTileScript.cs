@@ -112,6 +112,8 @@ public class TimerTileScript : TileBaseScript
         // one.
         isTimerRunning = false;
         prefabTimerTile.SetActive(false);
+
+        CheckMatchWithTarget();
     }
 
     public override void ResetTile()

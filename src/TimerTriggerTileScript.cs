@@ -102,6 +102,8 @@ public class TimerTriggerTileScript : TileBaseScript
 
         isTimerRunning = false;
         timerAnimation.SetActive(false);
+
+        CheckMatchWithTarget();
     }
 
     public override void ResetTile()
