@@ -21,7 +21,7 @@ public abstract class GameTest : IDisposable
         GameData.currentFloatingPage = 0f;
     }
 
-    public virtual void Dispose() => Assert.Empty(Host.Errors);
+    public virtual void Dispose() => Assert.Equal("", string.Join("\n", Host.Errors));
 
     protected static T Find<T>() => Object.FindObjectsOfType<T>().Single();
 
