@@ -48,6 +48,41 @@ public abstract class GameTest : IDisposable
         return Find<GameManagerScript>();
     }
 
+    /// <summary>A player whose data is already loaded, on the given chapter.</summary>
+    protected static void Returning(int chapter)
+    {
+        GameData.isGameDataLoadedFromFile = true;
+        GameData.soulReferenceNo = "#AB3DEF";
+        GameData.currentChapterNumber = chapter;
+    }
+
+    protected static ChapterManagerScript OpenChapterScreen()
+    {
+        Host.LoadScene(GameManagerScript.chapterScreenName);
+        Host.Step();
+        return Find<ChapterManagerScript>();
+    }
+
+    /// <summary>Moves the chapters' scroller to a page, as a swipe would.</summary>
+    protected static void SwipeTo(ChapterManagerScript chapters, float page)
+    {
+        chapters.chapterScroller._screensContainer.localPosition = new Vector3((1.5f - page) * 1080f, 0f, 0f);
+        Host.Step();
+    }
+
+    protected static void CompleteChapters(int lastEntry = 1)
+    {
+        foreach (int[] chapter in GameData.chapterStars)
+            chapter[chapter.Length - 1] = 1;
+        GameData.chapterStars[3][GameData.chapterStars[3].Length - 1] = lastEntry;
+    }
+
+    protected static void AssertColor(Color expected, Color actual)
+    {
+        foreach (var (e, a) in new[] { (expected.r, actual.r), (expected.g, actual.g), (expected.b, actual.b), (expected.a, actual.a) })
+            Assert.Equal(e, a, 4);
+    }
+
     protected static TileBaseScript[] PlayerTiles() =>
         GameObject.FindGameObjectsWithTag("PlayerTile").Select(g => g.GetComponent<TileBaseScript>()).ToArray();
 }
