@@ -30,7 +30,6 @@ public class GameManagerScript : MonoBehaviour
     public AudioClip[] frostSound;
     public AudioClip[] hammerSound;
     public AudioClip[] teleporterSound;
-    public float pitchStep = 0.05f;
 
     // the end screen shows hintText.text as the level time
     public Text hintText;
@@ -51,6 +50,7 @@ public class GameManagerScript : MonoBehaviour
     [HideInInspector]
     public bool gamePaused;
 
+    private const float pitchStep = 0.05f;
     private float startPitch;
     private float levelStartTime = -1f;
     private float levelTime;

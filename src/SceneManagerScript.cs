@@ -9,8 +9,7 @@ public class SceneManagerScript : MonoBehaviour
 {
     public AudioSource musicSource;
     public AudioClip[] chapterMusic;
-    public float musicVolume = 1f;
-    public float fadeTime = 1f;
+    private const float fadeTime = 1f;
 
     void Update()
     {
@@ -38,7 +37,7 @@ public class SceneManagerScript : MonoBehaviour
         for (float t = 0f; t < 1f; )
         {
             t += Time.deltaTime / fadeTime;
-            musicSource.volume = Mathf.Lerp(0f, musicVolume, t);
+            musicSource.volume = Mathf.Lerp(0f, 1f, t);
             yield return null;
         }
     }

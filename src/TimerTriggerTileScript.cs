@@ -116,6 +116,7 @@ public class TimerTriggerTileScript : TileBaseScript
             SetTileState(false);
             currentNumberText.text = currentNumber.ToString();
             isCurrentTile = false;
+            isMatchingTarget = false;
         
             currentNumber = timerStartNumber;
             isTimerRunning = false;

@@ -36,7 +36,6 @@ namespace UnityEngine
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = new Vector2(1f, 1f);
-        public Vector2 offset;
     }
 
     public struct RaycastHit2D
@@ -54,7 +53,7 @@ namespace UnityEngine
             {
                 foreach (BoxCollider2D box in g.components.OfType<BoxCollider2D>().Where(b => b.enabled))
                 {
-                    Vector2 center = (Vector2)g.transform.position + box.offset;
+                    Vector2 center = g.transform.position;
                     if (Math.Abs(origin.x - center.x) <= box.size.x / 2f && Math.Abs(origin.y - center.y) <= box.size.y / 2f)
                         return new RaycastHit2D { transform = g.transform, collider = box };
                 }

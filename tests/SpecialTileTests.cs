@@ -277,7 +277,7 @@ public class SpecialTileTests : GameTest
         Host.AddScene("Chapter1Level1", name =>
         {
             Scenes.Manager(1);
-            row = Scenes.Row<NormalTileScript>(1);
+            row = Scenes.Row<NormalTileScript>(2);
             timer = Scenes.Tile<TimerTriggerTileScript>(1, 200f, 0f, true);
             Scenes.Tile<NormalTileScript>(1, 200f, -300f, false, 2);
             timer.surroundTiles = new[] { row[0].gameObject };
@@ -294,12 +294,14 @@ public class SpecialTileTests : GameTest
         Assert.Equal(3, timer.currentNumber);
         Tap(row[0], 1.1f);
         Assert.Equal(2, timer.currentNumber);
+        Tap(timer);
+        Assert.Equal(1, manager.nMatchedTiles);
         Tap(GameObject.FindGameObjectsWithTag("TargetTile")[0].transform, 2f);
         Assert.Equal(3, timer.currentNumber);
 
         Tap(row[0], 1.1f);
         Assert.Equal(2, timer.currentNumber);
-        Tap(timer);
+        TapAll(timer, row[0]);
         AssertWon(manager);
     }
 }
