@@ -210,12 +210,11 @@ namespace UnityEngine
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
     }
 
+    // The console of the engine's editor: nothing reads the scripts' log here.
     public static class Debug
     {
         public static void Log(object message)
         {
-            if (Host.Verbose)
-                Console.WriteLine(message);
         }
     }
 
