@@ -72,13 +72,13 @@ public class TileFocusAnimationScript : MonoBehaviour
 
     public void StartAnimation()
     {
+        // Remembers the input state so ResetAnimation can restore it; a second call while running
+        // keeps the state from before the first.
+        if (!isRunning)
+            wasReceivingInput = scaleObject.GetComponent<TileBaseScript>().receivesInput;
         isRunning = true;
         startTime = Time.time;
         
-
-        // Remembers the input state so ResetAnimation can restore it. A second call while running
-        // records the already-disabled state.
-        wasReceivingInput = scaleObject.GetComponent<TileBaseScript>().receivesInput;
         if (scaleObject.GetComponent<TileBaseScript>() != null)
             scaleObject.GetComponent<TileBaseScript>().receivesInput = false;
     }

@@ -56,11 +56,9 @@ public class TimerTileScript : TileBaseScript
         SetTileFontStyle();
         SetTileColor();
 
-        CheckMatchWithTarget();
-
-        // Set after the match check above, so that check uses the inspector value. RefreshTile in
-        // Update shows startNumber on the next frame.
+        // RefreshTile in Update shows startNumber on the next frame.
         currentNumber = startNumber;
+        CheckMatchWithTarget();
         startTime = Time.time;
         isTimerRunning = true;
         prefabTimerTile.SetActive(true);
@@ -127,12 +125,11 @@ public class TimerTileScript : TileBaseScript
             currentNumberText.text = currentNumber.ToString();
 
             isMatchingTarget = false;
-            CheckMatchWithTarget();
             SetTileColor();
             SetTileState(false);
         
-            // Overwrites the zero set above. The match check above ran against zero.
             currentNumber = startNumber;
+            CheckMatchWithTarget();
             startTime = Time.time;
             isTimerRunning = true;
             prefabTimerTile.SetActive(true);

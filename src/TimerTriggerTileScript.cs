@@ -22,6 +22,7 @@ public class TimerTriggerTileScript : TileBaseScript
     void Start()
     {
         // Keeps its own inspector data instead of taking over a NormalTileScript.
+        colorGameStart = gameManager.colorGameStart;
         colorCurrent = gameManager.colorGameStart;
         colorGameEnd = gameManager.colorGameEnd;
         tileRenderer = GetComponent<SpriteRenderer>();

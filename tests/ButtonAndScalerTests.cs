@@ -18,12 +18,26 @@ public class ButtonAndScalerTests : GameTest
         Host.LoadScene("Buttons");
         Host.Step();
 
-        Host.Touch(new Vector2(40f, 20f));
-        Host.Step(2);
+        void Press(Vector2 from, Vector2 to, int heldFrames = 0)
+        {
+            Host.Touch(from);
+            Host.Step();
+            for (int i = 0; i < heldFrames; i++)
+            {
+                Host.Touch(from, TouchPhase.Stationary);
+                Host.Step();
+            }
+            Host.Touch(to, TouchPhase.Ended);
+            Host.Step();
+        }
+
+        Press(new Vector2(40f, 20f), new Vector2(40f, 20f));
         Assert.Equal(1, clicks);
-        Host.Touch(new Vector2(40f, 30f));
-        Host.Step(2);
-        Assert.Equal(1, clicks);
+        Press(new Vector2(10f, 10f), new Vector2(10f, 10f), heldFrames: 4);
+        Assert.Equal(2, clicks);
+        Press(new Vector2(10f, 10f), new Vector2(30f, 10f));
+        Press(new Vector2(40f, 30f), new Vector2(40f, 30f));
+        Assert.Equal(2, clicks);
     }
 
     [Fact]

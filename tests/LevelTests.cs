@@ -69,6 +69,24 @@ public class LevelTests : GameTest
     }
 
     [Fact]
+    public void QuickResetsLeaveEveryTileTakingTaps()
+    {
+        Scenes.LevelTargets = new[] { 1, 1, 1 };
+        GameManagerScript manager = PlayLevel(1, 1);
+        TileBaseScript[] tiles = PlayerTiles();
+        Transform target = GameObject.FindGameObjectsWithTag("TargetTile")[0].transform;
+
+        Tap(tiles[0], 0.2f);
+        Tap(target, 0.2f);
+        Tap(target);
+        TapAll(tiles[0], tiles[1], tiles[2]);
+
+        Assert.Equal(new[] { 1, 1, 1 }, tiles.Select(t => t.currentNumber));
+        Host.Run(1f);
+        Assert.True(manager.gameEndScreen.activeSelf);
+    }
+
+    [Fact]
     public void NextAfterTheChaptersLastLevelLoadsTheChapterScreen()
     {
         GameManagerScript manager = PlayLevel(0, 4);

@@ -260,6 +260,16 @@ public class SpecialTileTests : GameTest
     }
 
     [Fact]
+    public void TimerTileIsMatchedAgainstTheNumberItShowsAtStartAndAfterAReset()
+    {
+        TimerTileScript timer = TimerLevel(out GameManagerScript manager, 4, 1, 0);
+        Assert.Equal(0, manager.nMatchedTiles);
+        Tap(GameObject.FindGameObjectsWithTag("TargetTile")[0].transform);
+        Assert.Equal(0, manager.nMatchedTiles);
+        Assert.False(timer.isMatchingTarget);
+    }
+
+    [Fact]
     public void TimerTileTapFreezesItWithoutAddingAndLaterTapsAdd()
     {
         TimerTileScript timer = TimerLevel(out _, 5, 3, 3);
@@ -294,6 +304,7 @@ public class SpecialTileTests : GameTest
         Assert.Equal(3, timer.currentNumber);
         Tap(row[0], 1.1f);
         Assert.Equal(2, timer.currentNumber);
+        AssertColor(Color.Lerp(Scenes.TileStart[0], Scenes.TileEnd[0], 0.45f), timer.GetComponent<SpriteRenderer>().color);
         Tap(timer);
         Assert.Equal(1, manager.nMatchedTiles);
         Tap(GameObject.FindGameObjectsWithTag("TargetTile")[0].transform, 2f);
