@@ -75,9 +75,6 @@ public class GameManagerScript : MonoBehaviour
         if (!isLevelWon && !gamePaused && nMatchedTiles == nTargetTiles)
         {
             isLevelWon = true;
-            levelTime = levelStartTime < 0f ? 0f : Time.time - levelStartTime;
-            GameData.chapterStars[GameData.currentChapterNumber][GameData.currentLevelNumber] = 1;
-            hintText.text = levelTime.ToString("0.0") + "s";
             DoEndGameVictoryDance(true);
         }
     }
@@ -121,8 +118,14 @@ public class GameManagerScript : MonoBehaviour
         return true;
     }
 
+    /// <summary>
+    /// Every win comes here, the level's own and the tutorials': it records the star and the time.
+    /// </summary>
     public void DoEndGameVictoryDance(bool showEndScreen)
     {
+        levelTime = levelStartTime < 0f ? 0f : Time.time - levelStartTime;
+        GameData.chapterStars[GameData.currentChapterNumber][GameData.currentLevelNumber] = 1;
+        hintText.text = levelTime.ToString("0.0") + "s";
         PauseGame();
         foreach (TileFocusAnimationScript tileAnimation in FindObjectsOfType<TileFocusAnimationScript>())
             tileAnimation.StartAnimation();

@@ -157,6 +157,8 @@ public class TutorialTests : GameTest
 
         TapAll(row);
         Assert.True(script.gameManagerScript.gameEndScreen.activeSelf);
+        Assert.Equal(1, GameData.chapterStars[0][4]);
+        Assert.Matches(@"^\d+\.\ds$", script.gameManagerScript.gameEndScreen.GetComponent<GameEndScreenScript>().textLevelTime.text);
         AssertContinueLoads(script.tutorialScreens, script.NextTutorialScreen, GameManagerScript.chapterScreenName);
     }
 }
