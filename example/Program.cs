@@ -15,7 +15,7 @@ Host.Step();
 var chapters = UnityEngine.Object.FindObjectsOfType<ChapterManagerScript>()[0];
 Console.WriteLine(chapters.textReferenceNumber.text + ", opened on page " + GameData.currentFloatingPage);
 chapters.Play();
-Host.Step();
+Host.Run(1f);
 Console.WriteLine("Play: chapter " + GameData.currentChapterNumber + ", page " + GameData.currentFloatingPage);
 
 // the level button of the chapter's first unsolved level
@@ -55,7 +55,7 @@ SceneManager.LoadScene(GameManagerScript.chapterScreenName);
 Host.Step(2);
 chapters = UnityEngine.Object.FindObjectsOfType<ChapterManagerScript>()[0];
 chapters.Stats();
-Host.Step(2);
+Host.Run(1f);
 var stats = UnityEngine.Object.FindObjectsOfType<StatsManager>()[0];
 Console.WriteLine("Stats page " + GameData.currentFloatingPage + ": hints " + stats.statHintsAvailable.text + ", eggs " + stats.statSecretsFound.text
     + ", levels " + stats.statLevelsCompleted.text + ", time wasted " + stats.statTimeWasted.text + ", code " + stats.secretText.text);

@@ -19,6 +19,8 @@ public static class Scenes
     {
         Host.AddScene(GameManagerScript.chapterScreenName, BuildChapterScreen);
         Host.AddScene(@"Chapter\d+Level\d+", BuildLevel);
+        // the store's blank stand-in (a camera only): the store is not in these files
+        Host.AddScene("BuyStuffScreen", name => MainCamera());
     }
 
     public static GameObject Make(string name, Transform parent = null, string tag = "Untagged")
@@ -189,9 +191,12 @@ public static class Scenes
 
         // made after the chapter manager, so that the starting screen it sets is applied at Start
         GameObject scroller = Make("ChapterScroller");
-        scroller.AddComponent<ScrollRect>();
+        var scroll = scroller.AddComponent<ScrollRect>();
         var snap = scroller.AddComponent<HorizontalScrollSnap>();
         snap._screensContainer = Make("Screens", scroller.transform).transform;
+        // as the scene joins them: the wallpaper follows the page as the scroller's content moves
+        scroll.content = snap._screensContainer;
+        scroll.onValueChanged.AddListener(position => chapters.RefreshChaptersBackground());
         snap._screensContainer.localPosition = new Vector3(6.5f * 1080f, 0f, 0f);
         for (int page = -5; page <= 7; page++)
             Make<SpriteRenderer>("PageBackground", Make("Page" + page, snap._screensContainer).transform);

@@ -49,28 +49,64 @@ namespace UnityEngine.UI
         public Graphic targetGraphic;
     }
 
-    public class ScrollRect : Behaviour
+    // Raises onValueChanged after the frame's Updates whenever its content has moved.
+    public class ScrollRect : MonoBehaviour
     {
         public bool horizontal = true;
+        public Transform content;
+        public UnityEngine.Events.UnityEvent<Vector2> onValueChanged = new UnityEngine.Events.UnityEvent<Vector2>();
+        private Vector3? lastPosition;
+
+        private void Awake() => lastPosition = content?.localPosition;
+
+        private void LateUpdate()
+        {
+            if (content == null || content.localPosition == lastPosition)
+                return;
+            lastPosition = content.localPosition;
+            onValueChanged.Invoke(new Vector2(content.localPosition.x, content.localPosition.y));
+        }
     }
 }
 
 namespace UnityEngine.UI.Extensions
 {
-    // Pages side by side: going to screen n puts the container n page widths left of screen 0.
+    // Pages side by side: going to screen n moves the container, over a few frames and through the
+    // pages between, to n page widths left of screen 0; it opens on StartingScreen at once. The move
+    // is stepped before the frame's Updates, so that they read where the container is.
     public class HorizontalScrollSnap : MonoBehaviour
     {
         public int StartingScreen;
         public int _childSize = 1080;
         public Transform _screensContainer;
         private float screenZeroX;
+        private float? targetX;
 
         private void Awake() => screenZeroX = _screensContainer.localPosition.x;
 
-        private void Start() => GoToScreen(StartingScreen);
+        private void Start()
+        {
+            GoToScreen(StartingScreen);
+            MoveTo(targetX.Value);
+        }
 
-        public void GoToScreen(int screenIndex) =>
-            _screensContainer.localPosition = new Vector3(screenZeroX - screenIndex * _childSize, _screensContainer.localPosition.y, 0f);
+        public void GoToScreen(int screenIndex) => targetX = screenZeroX - screenIndex * _childSize;
+
+        // A third of the way left each frame, then the last pixel at once.
+        private void FixedUpdate()
+        {
+            if (targetX is not float target)
+                return;
+            float x = _screensContainer.localPosition.x;
+            MoveTo(Math.Abs(target - x) < 1f ? target : x + (target - x) / 3f);
+        }
+
+        private void MoveTo(float x)
+        {
+            _screensContainer.localPosition = new Vector3(x, _screensContainer.localPosition.y, 0f);
+            if (x == targetX)
+                targetX = null;
+        }
     }
 }
 
@@ -89,6 +125,17 @@ namespace UnityEngine.EventSystems
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
+
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    public class UnityEvent<T0>
+    {
+        private event UnityAction<T0> listeners;
+
+        public void AddListener(UnityAction<T0> call) => listeners += call;
+
+        public void Invoke(T0 arg0) => listeners?.Invoke(arg0);
+    }
 
     public class UnityEvent
     {

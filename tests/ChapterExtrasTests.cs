@@ -103,7 +103,7 @@ public class ChapterExtrasTests : GameTest
         Assert.True(IsOpen(chapters, 15));
         ScrollRectOff(chapters, false);
         chapters.CloseExtraInfo(15);
-        Host.Run(1.1f);
+        Host.Run(2f);
         Assert.Equal(2f, GameData.currentFloatingPage, 3);
     }
 
@@ -179,7 +179,7 @@ public class ChapterExtrasTests : GameTest
         GameData.chapterCompletionStatus = Enumerable.Repeat(true, 8).ToArray();
         chapters = Open(0);
         chapters.ToggleAfterParty();
-        Host.Step();
+        Host.Run(1f);
         Assert.True(chapters.isPhotographyRaptorActive);
         Assert.Equal("Get me away from\nTyler's party.", chapters.afterPartyText.text);
         Assert.Equal(0f, GameData.currentFloatingPage, 3);
@@ -202,7 +202,7 @@ public class ChapterExtrasTests : GameTest
         GameData.totalTimeWasted = 7384f;
         ChapterManagerScript chapters = Open(0);
         chapters.Stats();
-        Host.Step(2);
+        Host.Run(1f);
 
         StatsManager stats = Find<StatsManager>();
         Assert.Equal(("4", "2/9", "2/100", "2h 3m"), (stats.statHintsAvailable.text, stats.statSecretsFound.text, stats.statLevelsCompleted.text, stats.statTimeWasted.text));
@@ -212,5 +212,11 @@ public class ChapterExtrasTests : GameTest
         Assert.NotEqual("2/100", stats.statLevelsCompleted.text);
         SwipeTo(chapters, -2f);
         Assert.Equal("2/100", stats.statLevelsCompleted.text);
+
+        chapters.Credits();
+        Host.Run(120f);
+        chapters.Stats();
+        Host.Run(1f);
+        Assert.Equal("2h 5m", stats.statTimeWasted.text);
     }
 }

@@ -87,6 +87,19 @@ public class ChapterScreenTests : GameTest
     }
 
     [Fact]
+    public void WallpaperTakesTheColourOfThePageTheScrollerMovesTo()
+    {
+        Returning(4);
+        ChapterManagerScript chapters = OpenChapterScreen();
+        AssertColor(chapters.chapterColorsTheme1[9], chapters.backgroundWallPaper.color);
+        SwipeTo(chapters, -3f);
+        AssertColor(chapters.chapterColorsTheme1[2], chapters.backgroundWallPaper.color);
+        chapters.Credits();
+        Host.Run(1f);
+        AssertColor(chapters.chapterColorsTheme1[1], chapters.backgroundWallPaper.color);
+    }
+
+    [Fact]
     public void PageIsReadFromTheScrollersPosition()
     {
         Returning(2);
@@ -103,27 +116,26 @@ public class ChapterScreenTests : GameTest
     {
         ChapterManagerScript chapters = OpenChapterScreen();
         chapters.Play();
-        Host.Step();
+        Host.Run(1f);
         Assert.Equal((0, 1, 0f), (GameData.currentChapterNumber, GameData.currentLevelNumber, GameData.currentFloatingPage));
 
         var buttons = new (Action press, float page)[] { (chapters.Build, -5f), (chapters.Credits, -4f), (chapters.Settings, -3f), (chapters.Stats, -2f), (chapters.About, -5f) };
         foreach (var (press, page) in buttons)
         {
             press();
-            Host.Step();
+            Host.Run(1f);
             Assert.Equal(page, GameData.currentFloatingPage, 3);
         }
 
         GameData.currentChapterNumber = 5;
         chapters.Play();
-        Host.Step();
+        Host.Run(1f);
         Assert.Equal(5f, GameData.currentFloatingPage, 3);
     }
 
     [Fact]
     public void StoreScreenIsRememberedAndTheChapterScreenComesBackOnPageMinusOne()
     {
-        Host.AddScene("BuyStuffScreen", name => Scenes.MainCamera());
         Returning(4);
         OpenChapterScreen().LoadBuyStuffScreen();
         Host.Step();
@@ -164,7 +176,7 @@ public class ChapterScreenTests : GameTest
         Returning(1);
         ChapterManagerScript chapters = OpenChapterScreen();
         chapters.About();
-        Host.Step();
+        Host.Run(1f);
         Host.Touch(new Vector2(5f, 5f), TouchPhase.Stationary);
         Host.Step();
         Assert.True(chapters.aboutAnimationState);
