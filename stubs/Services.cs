@@ -92,7 +92,7 @@ namespace UnityEngine.UI.Extensions
 
         public void GoToScreen(int screenIndex) => targetX = screenZeroX - screenIndex * _childSize;
 
-        // A third of the way left each frame, then the last pixel at once.
+        // A third of the way there each frame, then the last pixel at once.
         private void FixedUpdate()
         {
             if (targetX is not float target)
