@@ -28,6 +28,7 @@ public class ChapterManagerScript : MonoBehaviour
 	public Image imageScreenshotBackground;
 	public Image imageScreenshotBorder;
 	public Image imageScreenFlash;
+	private Sprite screenshotSprite;
 
 	public MoveAnimationScript aboutAnimation;
 	public bool aboutAnimationState = false;
@@ -977,7 +978,13 @@ public class ChapterManagerScript : MonoBehaviour
 		yield return new WaitForSeconds (0.4f);
 		imageDorlaTroLogo.enabled = false;
 		imageTylerSignature.enabled = false;
-		imageScreenshot.sprite = GetImageFromFile ("DarnYouFoundMe.png");
+		// The last screenshot's sprite and texture were made here, so they go before the new ones.
+		if (screenshotSprite != null)
+		{
+			Destroy (screenshotSprite.texture);
+			Destroy (screenshotSprite);
+		}
+		imageScreenshot.sprite = screenshotSprite = GetImageFromFile ("DarnYouFoundMe.png");
 		imageScreenshot.gameObject.SetActive (true);
 		imageScreenshotBackground.gameObject.SetActive (true);
 		imageScreenshotBorder.gameObject.SetActive (true);
@@ -1062,7 +1069,7 @@ public class ChapterManagerScript : MonoBehaviour
 
 		for (int i = 0; i < size; i++) 
 		{
-			AndroidJavaObject packageInfo = installed.Call<AndroidJavaObject>("get",i);
+			using AndroidJavaObject packageInfo = installed.Call<AndroidJavaObject>("get",i);
 			string packageName = packageInfo.Get<string>("packageName");
 			if (string.Compare (packageName, package, System.StringComparison.Ordinal) == 0) 
 			{
@@ -1076,9 +1083,7 @@ public class ChapterManagerScript : MonoBehaviour
 	public void SaveGameDataToFile()
 	{
 		System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter ();
-        // OpenOrCreate does not truncate, so if the new data is shorter than the old file,
-        // leftover bytes stay at the end.
-        System.IO.FileStream file = System.IO.File.Open(System.IO.Path.Combine(Application.persistentDataPath, "IxroliaData.dat"), System.IO.FileMode.OpenOrCreate);
+        System.IO.FileStream file = System.IO.File.Open(System.IO.Path.Combine(Application.persistentDataPath, "IxroliaData.dat"), System.IO.FileMode.Create);
         bf.Serialize(file, GameData.GetGameData(false));
         file.Close();
 	}

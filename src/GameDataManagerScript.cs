@@ -88,15 +88,14 @@ public class GameDataManagerScript : MonoBehaviour {
 
     public void SaveGameDataToFile() {
         BinaryFormatter bf = new BinaryFormatter();
-        // OpenOrCreate does not truncate, so a shorter payload would leave old bytes after it.
-        FileStream file = File.Open(Path.Combine(Application.persistentDataPath, "IxroliaData.dat"), FileMode.OpenOrCreate); // If not created
+        FileStream file = File.Open(Path.Combine(Application.persistentDataPath, "IxroliaData.dat"), FileMode.Create); // If not created
         bf.Serialize(file, GameData.GetGameData()); //default false
         file.Close();
     }
 
     public void ResetDataInFile() {
         BinaryFormatter bf = new BinaryFormatter();
-        FileStream file = File.Open(Path.Combine(Application.persistentDataPath, "IxroliaData.dat"), FileMode.OpenOrCreate); // If not created
+        FileStream file = File.Open(Path.Combine(Application.persistentDataPath, "IxroliaData.dat"), FileMode.Create); // If not created
         bf.Serialize(file, GameData.GetGameData(true));
 		file.Close();
         Debug.Log("DESTROYING DATA FILE WITH A PLASMA GUN!");

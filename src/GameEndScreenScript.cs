@@ -25,6 +25,7 @@ public class GameEndScreenScript : MonoBehaviour
 	int  repeat2;
 
 	Color colorThemeDetails, colorThemeInverse, colorThemeText, colorThemePrimary, colorThemeSecondary;
+	Sprite screenshotSprite;
 
 	private string[][] positiveReinforcementText = new string[][]
 	{
@@ -151,6 +152,15 @@ public class GameEndScreenScript : MonoBehaviour
 		badgeImage.CrossFadeAlpha(0f, 0.5f, false);
 	}
 
+	// The screenshot's sprite and texture are made at runtime, so they go with the end screen.
+	void OnDestroy ()
+	{
+		if (screenshotSprite != null) {
+			Destroy (screenshotSprite.texture);
+			Destroy (screenshotSprite);
+		}
+	}
+
 	IEnumerator UpdateEndGameScreen ()
 	{
 		imageScreenshot.gameObject.SetActive(false);
@@ -230,7 +240,7 @@ public class GameEndScreenScript : MonoBehaviour
 
 		yield return new WaitForSeconds (0.4f);
 		// Sets null when the file is missing, leaving the screenshot image without a sprite.
-		imageScreenshot.sprite = GetImageFromFile ("DarnYouFoundMe.png");
+		imageScreenshot.sprite = screenshotSprite = GetImageFromFile ("DarnYouFoundMe.png");
 		imageScreenshot.gameObject.SetActive (true);
 		imageScreenshotBackground.gameObject.SetActive(true);
 		imageScreenshotBorder.gameObject.SetActive (true);

@@ -98,6 +98,7 @@ public class HammerTileScript : TileBaseScript
             // tap.
             currentNumber = 0;
             currentNumberText.enabled = true;
+            imageHammer.gameObject.SetActive(false);
 
             foreach (FrostTriggerTileScript frostTile in frostTiles)
             {
@@ -107,9 +108,6 @@ public class HammerTileScript : TileBaseScript
                 frostTile.isFrosted = false;
                 frostTile.currentNumber = 0;
                 frostTile.animationFrostTriggerTile.ResetAnimation();
-                // This sits inside the loop, so with an empty frostTiles array the hammer image
-                // stays visible after triggering.
-                imageHammer.gameObject.SetActive(false);
                 frostTile.Vibrate();
                 frostTile.currentNumberText.enabled = true;
                 frostTile.RefreshTile();

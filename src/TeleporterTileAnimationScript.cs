@@ -64,12 +64,12 @@ public class TeleporterTileAnimationScript : MonoBehaviour
             spriteRenderer = scaleObject.GetComponent<SpriteRenderer>();
         }
 
-        initAlpha = spriteRenderer.color.a;
         if (spriteRenderer != null)
         {
-            Color x = spriteRenderer.material.color;
+            initAlpha = spriteRenderer.color.a;
+            Color x = spriteRenderer.color;
             x.a = alphaStart;
-            spriteRenderer.material.color = x;
+            spriteRenderer.color = x;
         }
 
 

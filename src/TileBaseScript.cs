@@ -276,7 +276,9 @@ public abstract class TileBaseScript : MonoBehaviour
 
     public void Vibrate()
     {
-        StartCoroutine(DildoAnimation());
+        // A drag over the tile asks every frame; one shake runs at a time.
+        if (!isTileVibrating)
+            StartCoroutine(DildoAnimation());
     }
 
     public IEnumerator DildoAnimation()

@@ -230,9 +230,14 @@ namespace UnityEngine
     }
 
     // The device's stand-in answers the calls that list the installed packages.
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         internal object value;
+
+        // The stand-in holds no Java references to release.
+        public void Dispose()
+        {
+        }
 
         public T Call<T>(string methodName, params object[] args) => (T)(methodName switch
         {

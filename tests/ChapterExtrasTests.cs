@@ -146,6 +146,12 @@ public class ChapterExtrasTests : GameTest
         Assert.Equal(MoveAnimationScript.Direction.TOWARDS_END, chapters.facebookButtonAnimation.currentDirection);
         Assert.True(chapters.twitterButtonAnimation.elements[0].localPosition.x > 90f);
         Assert.False(chapters.imageDorlaTroLogo.enabled);
+
+        Sprite first = chapters.imageScreenshot.sprite;
+        chapters.TakeScreenShotAndGiveShareOptions();
+        Host.Run(2.5f);
+        Assert.True(first == null && first.texture == null);
+        Assert.True(chapters.imageScreenshot.sprite != null);
     }
 
     [Fact]

@@ -22,11 +22,13 @@ public class LevelTests : GameTest
         Assert.Contains(endScreen.textSaySomething.text, new[] { "AWESOME!!!\nYou did better than most of the world", "ULTIMATE!!\nKeep this on and soon\nyou will become\n\"MASTER TYLER\" :P",
             "You should seriously consider\nplaying Tyler as a career :O", "You already knew how to\nsolve this.\nDidn't you? -_-" });
         Assert.Matches(@"^\d+\.\ds$", endScreen.textLevelTime.text);
-        Assert.Equal(1920, endScreen.imageScreenshot.sprite.texture.height);
+        Sprite screenshot = endScreen.imageScreenshot.sprite;
+        Assert.Equal(1920, screenshot.texture.height);
 
         manager.LoadNextLevel();
         Host.Step();
         Assert.Equal("Chapter1Level2", SceneManager.GetActiveScene().name);
+        Assert.True(screenshot == null && screenshot.texture == null);
     }
 
     [Fact]
